@@ -1,5 +1,7 @@
 using torneTec.SessionManagerInterfaces;
 using torneTec.SessionManagerInterfaces.Plugins;
+using IInstallationSet = torneTec.SessionManagerInterfaces.Plugins.IInstallationSet;
+using IProduct = torneTec.SessionManagerInterfaces.Plugins.IProduct;
 
 using torneTec.ConfigurationDeskRapidPro.SessionManagerPlugin.Product;
 using System.Collections.Generic;

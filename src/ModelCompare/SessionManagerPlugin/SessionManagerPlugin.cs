@@ -5,6 +5,8 @@ using torneTec.ModelCompare.SessionManagerPlugin.Products;
 using torneTec.SessionManager.Interfaces;
 using torneTec.SessionManager.Interfaces.Exceptions;
 using torneTec.SessionManager.Interfaces.Plugins;
+using IInstallationSet = torneTec.SessionManager.Interfaces.Plugins.IInstallationSet;
+using IProduct = torneTec.SessionManager.Interfaces.Plugins.IProduct;
 
 namespace torneTec.ModelCompare.SessionManagerPlugin
 {

@@ -1,5 +1,6 @@
 using torneTec.SessionManagerInterfaces;
 using torneTec.SessionManagerInterfaces.Plugins;
+using IProduct = torneTec.SessionManagerInterfaces.Plugins.IProduct;
 
 namespace torneTec.ConfigurationDeskRapidPro.SessionManagerPlugin.Product
 {

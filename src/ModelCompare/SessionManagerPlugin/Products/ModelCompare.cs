@@ -7,6 +7,7 @@ using torneTec.ModelCompare.SessionManagerPlugin;
 using torneTec.SessionManager.Interfaces;
 using torneTec.SessionManager.Interfaces.Exceptions;
 using torneTec.SessionManager.Interfaces.Plugins;
+using IProduct = torneTec.SessionManager.Interfaces.Plugins.IProduct;
 
 namespace torneTec.ModelCompare.SessionManagerPlugin.Products
 {
