@@ -25,7 +25,10 @@ namespace torneTec.Help.SessionManagerPlugin.LogfileProvider
 
             // The parent of the common desktop folder is used as the base directory; if it has no
             // parent the fragment becomes a relative path.
-            var dirInfo = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory));
+            // Mono knows no common desktop folder: a Desktop folder in the common application data
+            // folder stands in for it there.
+            var commonDesktop = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
+            var dirInfo = new DirectoryInfo(commonDesktop.Length > 0 ? commonDesktop : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Desktop"));
             var programDataFolder = string.Empty;
             if (dirInfo.Parent != null)
             {

@@ -21,10 +21,9 @@ namespace torneTec.SystemDesk.SessionManagerPlugin.SupportPlugin
 
 			// sets folders and search patterns
 			string strSessManLoc = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-			// Cuts the path at its last backslash, so the search root is the parent of the roaming
-			// application-data folder and all its subfolders are searched. A path with no
-			// backslash gives -1, and Remove(-1) throws.
-			int lastPosOfSlash = strSessManLoc.LastIndexOf("\\");
+			// Cuts the path at its last directory separator, so the search root is the parent of the
+			// roaming application-data folder and all its subfolders are searched.
+			int lastPosOfSlash = strSessManLoc.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 			strSessManLoc = strSessManLoc.Remove(lastPosOfSlash);
 			this.logFileService.RootFolders = new[] { strSessManLoc };
 			// These are exact file names, not wildcards, matched at any depth below the root.

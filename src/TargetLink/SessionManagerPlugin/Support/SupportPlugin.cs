@@ -2,6 +2,7 @@ using torneTec.SessionManager.Interfaces;
 using torneTec.SessionManager.Interfaces.Support;
 using torneTec.SessionManager.Interfaces.Support.Services;
 using torneTec.TargetLink.SessionManagerPlugin.Properties;
+using torneTec.TargetLink.SessionManagerPlugin.Support.InstallationSettings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,6 +49,9 @@ namespace torneTec.TargetLink.SessionManagerPlugin.Support
                 {
                     suppInfoList.Add(new LogFiles(supportServices, installationSet.GUID));
                     suppInfoList.Add(new UserSettingsFiles(supportServices, installationSet.GUID));
+                    suppInfoList.Add(new SetupInformationFile(installationSet.RootDirectory, supportServices));
+                    suppInfoList.Add(new SetupConfigFile(installationSet.RootDirectory, supportServices));
+                    suppInfoList.Add(new SetupLogFiles(installationSet.GUID, supportServices));
                 }
 
                 return suppInfoList;
