@@ -3,7 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Microsoft.Win32;
 using torneTec.SessionManagerHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace torneTec.SessionManagerPlugins.Tests
 {
@@ -15,6 +20,16 @@ namespace torneTec.SessionManagerPlugins.Tests
     {
         private readonly List<string> cleanup = new List<string>();
         private readonly List<Process> processes = new List<Process>();
+        private readonly List<Action> undo = new List<Action>();
+
+        /// <summary>The user's application data folders lie in a folder of the test run.</summary>
+        static Installation()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "smtest-home-" + Process.GetCurrentProcess().Id);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, "config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, "data"));
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(home, true);
+        }
 
         /// <param name="plugin">The plug-in's folder name under src, e.g. AutomationDesk.</param>
         /// <param name="rootPath">The installation root below the temporary folder.</param>
@@ -78,6 +93,38 @@ namespace torneTec.SessionManagerPlugins.Tests
             return full;
         }
 
+        /// <summary>Creates a registry key that is deleted on Dispose, with the parents this made.</summary>
+        public RegistryKey Key(RegistryKey baseKey, string path)
+        {
+            string created = null;
+            for (string key = path; key.Length > 0 && baseKey.OpenSubKey(key) == null; key = key.Substring(0, Math.Max(0, key.LastIndexOf('\\'))))
+            {
+                created = key;
+            }
+            if (created != null)
+            {
+                undo.Add(() => baseKey.DeleteSubKeyTree(created, false));
+            }
+            return baseKey.CreateSubKey(path);
+        }
+
+        /// <summary>Creates a type of the installed plug-in, public or not, as the plug-in itself would.</summary>
+        public object Create(string typeName, params object[] arguments) =>
+            Activator.CreateInstance(Assembly.LoadFile(PluginPath).GetType(typeName, true), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, arguments, null);
+
+        /// <summary>Runs the host stand-in as its own process, as the README starts it, and returns its output.</summary>
+        public string RunHost(string command)
+        {
+            string host = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SessionManagerHost.exe");
+            ProcessStartInfo start = new ProcessStartInfo("mono", $"\"{host}\" \"{PluginPath}\" {command}") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
+        }
+
         /// <summary>Cleans up the given folder on Dispose.</summary>
         public string Owns(string path)
         {
@@ -111,6 +158,7 @@ namespace torneTec.SessionManagerPlugins.Tests
 
         public void Dispose()
         {
+            undo.ForEach(action => action());
             foreach (Process process in processes)
             {
                 process.Kill();
