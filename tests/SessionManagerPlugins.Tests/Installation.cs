@@ -76,7 +76,7 @@ namespace torneTec.SessionManagerPlugins.Tests
         {
             StringWriter output = new StringWriter();
             Host = new Host(output);
-            Host.Run(PluginPath, command, file);
+            Host.Run(PluginPath, command, file); System.IO.File.AppendAllText("/tmp/dump.txt", "=== " + command + "\n" + output);
             return output.ToString();
         }
 
@@ -123,6 +123,24 @@ namespace torneTec.SessionManagerPlugins.Tests
                 process.WaitForExit();
                 return output;
             }
+        }
+
+        /// <summary>Restores a file outside the installation as it was before, on Dispose.</summary>
+        public string Preserve(string path)
+        {
+            byte[] before = System.IO.File.Exists(path) ? System.IO.File.ReadAllBytes(path) : null;
+            undo.Add(() =>
+            {
+                if (before != null)
+                {
+                    System.IO.File.WriteAllBytes(path, before);
+                }
+                else if (System.IO.File.Exists(path))
+                {
+                    System.IO.File.Delete(path);
+                }
+            });
+            return path;
         }
 
         /// <summary>Cleans up the given folder on Dispose.</summary>
