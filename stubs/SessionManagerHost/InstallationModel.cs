@@ -20,7 +20,7 @@ namespace torneTec.SessionManagerHost
         internal InstallationSet InstallationSet { get; }
 
         /// <summary>The loaded plug-in's SessionManagerPlugin.</summary>
-        internal object Plugin { get; set; }
+        public object Plugin { get; internal set; }
 
         /// <summary>The encryption event handlers the plug-in registered, by extension.</summary>
         public IDictionary<string, Older.IEncryptionEvents> Handlers { get; } = new Dictionary<string, Older.IEncryptionEvents>();

@@ -110,6 +110,12 @@ namespace torneTec.ConfigurationDeskRapidPro.SessionManagerPlugin.Support.Servic
 
                             for (int i = 0; i < multiStringValues.Length; i ++)
                             {
+                                // Each further string is set off by a comma, unless a line break
+                                // has just ended the line with one.
+                                if (i > 0 && !first)
+                                {
+                                    data += ",";
+                                }
                                 var bytes1 = StringToByteArray(multiStringValues[i]);
                                 FormatBinaryData(bytes1, ref data, ref lastLineBreak, ref first);
                             }
