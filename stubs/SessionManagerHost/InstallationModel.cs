@@ -86,9 +86,9 @@ namespace torneTec.SessionManagerHost
             this.host = host;
             InstallationSet = installationSet;
             UniqueName = uniqueName;
-            Version parsed = new Version(version);
-            MajorVersion = parsed.Major;
-            MinorVersion = parsed.Minor;
+            System.Version.TryParse(version ?? string.Empty, out Version parsed);
+            MajorVersion = parsed?.Major ?? 0;
+            MinorVersion = parsed?.Minor ?? 0;
         }
 
         public string UniqueName { get; }

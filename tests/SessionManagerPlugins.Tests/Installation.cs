@@ -76,7 +76,7 @@ namespace torneTec.SessionManagerPlugins.Tests
         {
             StringWriter output = new StringWriter();
             Host = new Host(output);
-            Host.Run(PluginPath, command, file); System.IO.File.AppendAllText("/tmp/dump.txt", "=== " + command + "\n" + output);
+            Host.Run(PluginPath, command, file);
             return output.ToString();
         }
 
