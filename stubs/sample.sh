@@ -76,6 +76,7 @@ layout() {
     root="$sample/torneTec 2024-A/Help/HelpDesk"
     install "$root" InstallationSet/SessionManagerPlugins "{BF7C8E65-96B7-40D3-8CAA-5B6FCD7A8E06}" 2024-A HelpDesk:24.1
     program "$sample/torneTec 2024-A/HelpDeskAccess/bin/HelpInstaller.exe"
+    file "$root/Data/Guide.pdf"
     file /usr/share/Acolada/Cobrili/HelpSetStorage/torneTecHelp/logs/Cobrili.log ;;
   SystemDesk)
     local guid="{C08D9F76-A7C8-41E4-9DBB-6C7ADE8B9F07}"

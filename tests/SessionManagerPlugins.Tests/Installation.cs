@@ -22,15 +22,6 @@ namespace torneTec.SessionManagerPlugins.Tests
         private readonly List<Process> processes = new List<Process>();
         private readonly List<Action> undo = new List<Action>();
 
-        /// <summary>The user's application data folders lie in a folder of the test run.</summary>
-        static Installation()
-        {
-            string home = Path.Combine(Path.GetTempPath(), "smtest-home-" + Process.GetCurrentProcess().Id);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, "data"));
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(home, true);
-        }
-
         /// <param name="plugin">The plug-in's folder name under src, e.g. AutomationDesk.</param>
         /// <param name="rootPath">The installation root below the temporary folder.</param>
         /// <param name="products">UniqueName:Version of each product of the set.</param>
@@ -38,6 +29,9 @@ namespace torneTec.SessionManagerPlugins.Tests
         {
             Top = Path.Combine(Path.GetTempPath(), "smtest-" + System.Guid.NewGuid().ToString("N"));
             cleanup.Add(Top);
+            // The user's application data folders lie in this folder too.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Top, "config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Top, "data"));
             Root = Path.Combine(Top, rootPath);
             Guid = "{" + System.Guid.NewGuid().ToString().ToUpperInvariant() + "}";
             string plugins = Path.Combine(Root, pluginFolder);
