@@ -10,8 +10,8 @@ using System.Linq;
 namespace torneTec.TargetLink.SessionManagerPlugin.Support
 {
     /// <summary>
-    /// Offers log and user-settings support information only for installation sets that contain the
-    /// base TargetLink product.
+    /// Offers log, user-settings and installation-settings support information only for installation
+    /// sets that contain the base TargetLink product.
     /// </summary>
     public class SupportPlugin : ISupportPlugin
     {
