@@ -50,8 +50,6 @@ namespace torneTec.SessionManagerInterfaces.Exceptions
 {
     public class SessionManagerException : Exception
     {
-        public SessionManagerException(string message) : base(message) { }
-
         public SessionManagerException(string message, Exception innerException) : base(message, innerException) { }
     }
 }
