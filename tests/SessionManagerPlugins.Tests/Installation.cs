@@ -18,7 +18,6 @@ namespace torneTec.SessionManagerPlugins.Tests
     /// </summary>
     public sealed class Installation : IDisposable
     {
-        private readonly List<string> cleanup = new List<string>();
         private readonly List<Process> processes = new List<Process>();
         private readonly List<Action> undo = new List<Action>();
 
@@ -28,7 +27,7 @@ namespace torneTec.SessionManagerPlugins.Tests
         private Installation(string plugin, string rootPath, string pluginFolder, string[] products)
         {
             Top = Path.Combine(Path.GetTempPath(), "smtest-" + System.Guid.NewGuid().ToString("N"));
-            cleanup.Add(Top);
+            Owns(Top);
             // The user's application data folders lie in this folder too.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Top, "config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Top, "data"));
@@ -80,7 +79,7 @@ namespace torneTec.SessionManagerPlugins.Tests
             string full = Path.Combine(Root, path);
             if (Path.IsPathRooted(path))
             {
-                cleanup.Add(path);
+                Owns(path);
             }
             Directory.CreateDirectory(Path.GetDirectoryName(full));
             System.IO.File.WriteAllText(full, text);
@@ -137,10 +136,20 @@ namespace torneTec.SessionManagerPlugins.Tests
             return path;
         }
 
-        /// <summary>Cleans up the given folder on Dispose.</summary>
+        /// <summary>Deletes the given folder or file on Dispose.</summary>
         public string Owns(string path)
         {
-            cleanup.Add(path);
+            undo.Add(() =>
+            {
+                if (Directory.Exists(path))
+                {
+                    Directory.Delete(path, true);
+                }
+                else if (System.IO.File.Exists(path))
+                {
+                    System.IO.File.Delete(path);
+                }
+            });
             return path;
         }
 
@@ -170,23 +179,12 @@ namespace torneTec.SessionManagerPlugins.Tests
 
         public void Dispose()
         {
-            undo.ForEach(action => action());
             foreach (Process process in processes)
             {
                 process.Kill();
                 process.WaitForExit();
             }
-            foreach (string path in cleanup)
-            {
-                if (Directory.Exists(path))
-                {
-                    Directory.Delete(path, true);
-                }
-                else if (System.IO.File.Exists(path))
-                {
-                    System.IO.File.Delete(path);
-                }
-            }
+            undo.ForEach(action => action());
         }
     }
 }
