@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Threading;
+using torneTec.Help.SessionManagerPlugin.Logging;
 using Xunit;
 
 namespace torneTec.SessionManagerPlugins.Tests
@@ -124,6 +125,14 @@ namespace torneTec.SessionManagerPlugins.Tests
             Assert.Contains("Unable to find file: " + missing, LogWith(missing));
             Assert.DoesNotContain(Directory.GetFiles(LogDirectory, "DSH_P_*.log").Select(File.ReadAllText), log => log.Contains("Processing: " + missing));
             Assert.Contains("No handler registered for .txt", help.Run("decrypt", missing + ".txt"));
+        }
+
+        [Fact]
+        public void LoggerForAFileNameWithoutFolderIsDisabled()
+        {
+            string name = "DSH_P_" + Guid.NewGuid() + ".log";
+            new FileLogger(name).Log("Processing", MessageType.Info);
+            Assert.False(File.Exists(name));
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace torneTec.Help.SessionManagerPlugin.Logging
             if (!File.Exists(pathToLogFile))
             {
                 var logDirectory = Path.GetDirectoryName(pathToLogFile);
-                if (logDirectory == null)
+                if (string.IsNullOrEmpty(logDirectory))
                 {
                     return false;
                 }
@@ -121,14 +121,15 @@ namespace torneTec.Help.SessionManagerPlugin.Logging
             {
                 var trace = new StackTrace();
                 var className = "<UnknownClass>";
-                // Frame 0 is this method and frame 1 is Log(string); frame 2 is its caller. Calls
-                // through Log(Exception) report Log instead, and inlining can shift the frame.
-                var methodname = trace.GetFrame(2).GetMethod().DeclaringType;
+                // Frame 0 is this method and frame 1 is Log(string); frame 2 is its caller, or
+                // Log(Exception), whose caller is frame 3. Inlining can shift the frame.
+                var frame = trace.GetFrame(2).GetMethod().DeclaringType == typeof(FileLogger) ? 3 : 2;
+                var methodname = trace.GetFrame(frame).GetMethod().DeclaringType;
                 if (methodname != null)
                 {
                     className = methodname.Name;
                 }
-                var methodName = trace.GetFrame(2).GetMethod().Name;
+                var methodName = trace.GetFrame(frame).GetMethod().Name;
                 enclosingType = className + "." + methodName + ": ";
             }
             catch (Exception)
