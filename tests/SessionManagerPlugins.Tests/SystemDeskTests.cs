@@ -102,9 +102,8 @@ namespace torneTec.SessionManagerPlugins.Tests
         {
             using (Installation installation = new Installation("SystemDesk", "SystemDesk:5.3"))
             {
-                Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "torneTec"));
-                Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "torneTec"));
                 string output = installation.Run("support");
+                Assert.Contains("[AppData] SystemDesk application data files\n  No files\n", output);
                 Assert.Contains("[Registry] Setup log files\n  No files\n", output);
                 Assert.Contains("[ConfigurationData] SystemDesk type libraries\n  No files\n", output);
                 Assert.Contains("[License] SystemDesk license files\n  No files\n", output);

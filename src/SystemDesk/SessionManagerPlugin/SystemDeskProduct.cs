@@ -97,8 +97,10 @@ namespace torneTec.SystemDesk.SessionManagerPlugin
             // registers, so the two registrations never overlap.
             Process sd = Process.Start(this.systemDeskExe, "-register");
             sd.WaitForExit();
+            sd.Dispose();
             Process ph = Process.Start(this.protocolHandlerExe, "-register");
             ph.WaitForExit();
+            ph.Dispose();
         }
 
         /// <summary>
@@ -121,8 +123,10 @@ namespace torneTec.SystemDesk.SessionManagerPlugin
             // previous process to exit.
             Process sd = Process.Start(this.systemDeskExe, "-unregister");
             sd.WaitForExit();
+            sd.Dispose();
             Process ph = Process.Start(this.protocolHandlerExe, "-unregister");
             ph.WaitForExit();
+            ph.Dispose();
         }
 
         /// <summary>
@@ -186,6 +190,7 @@ namespace torneTec.SystemDesk.SessionManagerPlugin
             // The default value of the CLSID key holds the class GUID, used below to build the
             // path CLSID\{guid}\LocalServer32.
             string productGUID = (string)productKey.GetValue(string.Empty);
+            productKey.Close();
             string subKeyPath = string.Format("CLSID\\{0}\\LocalServer32", productGUID);
             RegistryKey oopServerKey = Registry.ClassesRoot.OpenSubKey(subKeyPath);
             if (oopServerKey == null)
@@ -195,6 +200,7 @@ namespace torneTec.SystemDesk.SessionManagerPlugin
 
             // A quoted path or one with arguments will not equal the plain exe path in IsActive.
             string path = (string)oopServerKey.GetValue(string.Empty);
+            oopServerKey.Close();
             return path;
         }
 
@@ -216,6 +222,7 @@ namespace torneTec.SystemDesk.SessionManagerPlugin
         {
             Process sd = Process.Start(this.systemDeskExe, "-reset");
             sd.WaitForExit();
+            sd.Dispose();
         }
     }
 }

@@ -32,11 +32,11 @@ namespace torneTec.SystemDesk.SessionManagerPlugin.SupportPlugin
             pathLocalApplicationData = Path.Combine(pathLocalApplicationData, @"torneTec");
 
             // Only subfolders whose full path contains "SystemDesk" (case-sensitive) are used,
-            // taken from both roaming and local AppData.
+            // taken from both roaming and local AppData where they exist.
             var appRootFolders =
-                Directory.GetDirectories(pathApplicationData)
+                (Directory.Exists(pathApplicationData) ? Directory.GetDirectories(pathApplicationData) : new string[0])
                 .Where(path => path.Contains("SystemDesk"))
-                .Union(Directory.GetDirectories(pathLocalApplicationData)
+                .Union((Directory.Exists(pathLocalApplicationData) ? Directory.GetDirectories(pathLocalApplicationData) : new string[0])
                 .Where(path => path.Contains("SystemDesk")));
 
             // ToArray fixes the folder list at construction; folders created later are not
