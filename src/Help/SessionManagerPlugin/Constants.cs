@@ -60,7 +60,7 @@ namespace torneTec.Help.SessionManagerPlugin
         public const string FilenamePrefixPluginLogFile = "DSH_P_HI_";
         internal const string FilenamePrefixPlugin = "DSH_P_";
         /// <summary>
-        /// Relative fragment joined with the parent of the common desktop folder; keep the trailing
+        /// Relative fragment joined with the common application data folder; keep the trailing
         /// backslash and no leading one, or Path.Combine would discard the root.
         /// </summary>
         internal const string CobriliLogFileDirectoryFragment = "Acolada\\Cobrili\\HelpSetStorage\\torneTecHelp\\logs\\";

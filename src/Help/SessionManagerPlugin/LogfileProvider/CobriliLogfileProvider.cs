@@ -23,17 +23,8 @@ namespace torneTec.Help.SessionManagerPlugin.LogfileProvider
             // the cast yields null and every later member fails.
             this.fileService = (IFileListService)supportServices.GetService(typeof(IFileListService));
 
-            // The parent of the common desktop folder is used as the base directory; if it has no
-            // parent the fragment becomes a relative path.
-            // Mono knows no common desktop folder: a Desktop folder in the common application data
-            // folder stands in for it there.
-            var commonDesktop = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
-            var dirInfo = new DirectoryInfo(commonDesktop.Length > 0 ? commonDesktop : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Desktop"));
-            var programDataFolder = string.Empty;
-            if (dirInfo.Parent != null)
-            {
-                programDataFolder = dirInfo.Parent.FullName;
-            }
+            // The common application data folder is used as the base directory.
+            var programDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
             var path = Path.Combine(programDataFolder, Constants.CobriliLogFileDirectoryFragment);
 
