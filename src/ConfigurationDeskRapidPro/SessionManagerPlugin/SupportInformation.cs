@@ -46,7 +46,7 @@ namespace torneTec.ConfigurationDeskRapidPro.SessionManagerPlugin
 
                     var firstPossition = si.Paths[i].IndexOf('%');
                     var lastPossition = si.Paths[i].LastIndexOf('%');
-                    var length = lastPossition - 1;
+                    var length = lastPossition - firstPossition - 1;
                     var variable = si.Paths[i].Substring(firstPossition + 1, length);
                     // An unknown name leaves replace empty, so the placeholder is dropped and the
                     // rest of the path is kept as it is.
@@ -144,9 +144,7 @@ namespace torneTec.ConfigurationDeskRapidPro.SessionManagerPlugin
             }
             catch (Exception e)
             {
-                // Only the inner exception is kept. For a direct load failure that is usually
-                // null, so the cause is lost.
-                throw new SessionManagerException("Could not evaluate the InstallationSet GUID.", e.InnerException);
+                throw new SessionManagerException("Could not evaluate the InstallationSet GUID.", e);
             }
 
             return guid;
