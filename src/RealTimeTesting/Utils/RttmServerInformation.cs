@@ -42,6 +42,7 @@ namespace torneTec.RealTimeTesting.Utils
                     // Reads the key's unnamed default value. A missing key leaves the result as an
                     // empty string.
                     regValue = regKey.GetValue(null).ToString();
+                    regKey.Close();
                 }
             }
 

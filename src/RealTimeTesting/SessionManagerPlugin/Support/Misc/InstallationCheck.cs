@@ -183,6 +183,7 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
                                     }
 
                                 }
+                                parentRegKey.Close();
                             }
                             else
                             {

@@ -388,6 +388,7 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
 
                                     }
                                 }
+                                registrySubKey.Close();
                             }
                             else
                             {
