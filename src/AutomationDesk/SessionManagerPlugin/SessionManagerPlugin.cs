@@ -219,6 +219,7 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin
 						registryKey3.Close();
 						registryKey3 = null;
 					}
+					registryKey2.Close();
 				}
 				registryKey.Close();
 				registryKey = null;

@@ -54,9 +54,17 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin.Products
 										{
 											string moduleFileName = Path.Combine(this.SessionManagerPlugin.InstallationSetRoot.FullName, Constants.RelativeAutomationDeskExePath);
 											// MainModule can throw for processes that cannot be
-											// accessed; the empty catch then ends the search with
-											// the id found so far.
-											if (string.Compare(process.MainModule.FileName, moduleFileName, true) == 0)
+											// accessed; such a process is skipped.
+											string mainModuleFileName = null;
+											try
+											{
+												mainModuleFileName = process.MainModule.FileName;
+											}
+											catch (Exception)
+											{
+											}
+
+											if (string.Compare(mainModuleFileName, moduleFileName, true) == 0)
 											{
 												if (Process.GetCurrentProcess().Id != process.Id)
 												{
@@ -110,14 +118,24 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin.Products
 				{
 					Process[] processes = Process.GetProcesses();
 					// Counts only processes with this name whose executable lies in this
-					// installation set and that are not the current process. Any access error is
-					// treated as not running.
+					// installation set and that are not the current process. A process whose
+					// executable cannot be read is skipped; any other error is treated as not
+					// running.
 					foreach (Process process in processes)
 					{
 						if (string.Compare(process.ProcessName, Constants.AutomationDeskProductName, true) == 0)
 						{
 							string moduleFileName = Path.Combine(this.SessionManagerPlugin.InstallationSetRoot.FullName, Constants.RelativeAutomationDeskExePath);
-							if (string.Compare(process.MainModule.FileName, moduleFileName, true) == 0)
+							string mainModuleFileName = null;
+							try
+							{
+								mainModuleFileName = process.MainModule.FileName;
+							}
+							catch (Exception)
+							{
+							}
+
+							if (string.Compare(mainModuleFileName, moduleFileName, true) == 0)
 							{
 								if (Process.GetCurrentProcess().Id != process.Id)
 								{
