@@ -48,6 +48,6 @@ namespace torneTec.ModelCompare.SessionManagerPlugin.Products
         }
 
         /// <inheritdoc />
-        public bool IsRunning => Process.GetProcesses().FirstOrDefault(p => (p.ProcessName == "ModelCompare_W" || p.ProcessName == "ModelCompare") && p.MainModule?.FileName.Contains(SessionManagerPlugin.InstallationSetRoot.ToString()) == true) != null;
+        public bool IsRunning => Process.GetProcesses().FirstOrDefault(p => (p.ProcessName == "ModelCompare_W" || p.ProcessName == "ModelCompare") && p.MainModule?.FileName.StartsWith(SessionManagerPlugin.InstallationSetRoot.FullName + Path.DirectorySeparatorChar) == true) != null;
     }
 }

@@ -89,11 +89,11 @@ namespace torneTec.TargetLink.SessionManagerPlugin.Products
         {
             get
             {
-                // Matches any of the three tool process names whose main module path contains the
+                // Matches any of the three tool process names whose main module lies under the
                 // installation set root, so tools from other installation sets are ignored.
                 bool _isRunning = Process.GetProcesses().FirstOrDefault(
                     p => (p.ProcessName == "DsddMan" || p.ProcessName == "DsddComp" || p.ProcessName == "TlPreferencesEditor") && 
-                    p.MainModule.FileName.Contains(this.SessionManagerPlugin.InstallationSetRoot.ToString())) != null;
+                    p.MainModule.FileName.StartsWith(this.SessionManagerPlugin.InstallationSetRoot.FullName + Path.DirectorySeparatorChar)) != null;
                 return _isRunning;
             }
         }
