@@ -202,7 +202,7 @@ namespace torneTec.Help.SessionManagerPlugin.HelpInstaller
                 this.logger.Log(this.helpInstallerExecutablePath + " " + arguments, MessageType.Info);
 
                 // Fire and forget: the process is not awaited and its exit code is not checked.
-                Process.Start(this.helpInstallerExecutablePath, arguments);
+                Process.Start(this.helpInstallerExecutablePath, arguments)?.Dispose();
             }
             catch (Exception ex)
             {
