@@ -98,6 +98,10 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
                     XmlNodeList registryValues = xDoc.SelectSingleNode("/RttInstallationSettings/InstallationSettings/RegistrySettings").ChildNodes;
                     foreach (XmlNode xNode in registryValues)
                     {
+                        if (xNode is XmlComment)
+                        {
+                            continue;
+                        }
                         //Get the RegistryKey object depending on its value for platform attribute and BaseKey attribute of xNode
                         RegistryView registryView = RegistryView.Default;
                         if (xNode.Attributes["Platform"] != null)
@@ -145,6 +149,10 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
                             {
                                 foreach (XmlNode childNodes in xNode.ChildNodes)
                                 {
+                                    if (childNodes is XmlComment)
+                                    {
+                                        continue;
+                                    }
                                     if (childNodes.Attributes["Name"] != null && childNodes.Attributes["CheckExist"] != null && childNodes.Attributes["CheckExist"].Value == "true")
                                     {
                                         object regValue = parentRegKey.GetValue(childNodes.Attributes["Name"].Value.ToString());
