@@ -55,16 +55,7 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin.Products
 											string moduleFileName = Path.Combine(this.SessionManagerPlugin.InstallationSetRoot.FullName, Constants.RelativeAutomationDeskExePath);
 											// MainModule can throw for processes that cannot be
 											// accessed; such a process is skipped.
-											string mainModuleFileName = null;
-											try
-											{
-												mainModuleFileName = process.MainModule.FileName;
-											}
-											catch (Exception)
-											{
-											}
-
-											if (string.Compare(mainModuleFileName, moduleFileName, true) == 0)
+											if (string.Compare(MainModuleFileName(process), moduleFileName, true) == 0)
 											{
 												if (Process.GetCurrentProcess().Id != process.Id)
 												{
@@ -126,16 +117,7 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin.Products
 						if (string.Compare(process.ProcessName, Constants.AutomationDeskProductName, true) == 0)
 						{
 							string moduleFileName = Path.Combine(this.SessionManagerPlugin.InstallationSetRoot.FullName, Constants.RelativeAutomationDeskExePath);
-							string mainModuleFileName = null;
-							try
-							{
-								mainModuleFileName = process.MainModule.FileName;
-							}
-							catch (Exception)
-							{
-							}
-
-							if (string.Compare(mainModuleFileName, moduleFileName, true) == 0)
+							if (string.Compare(MainModuleFileName(process), moduleFileName, true) == 0)
 							{
 								if (Process.GetCurrentProcess().Id != process.Id)
 								{
@@ -159,6 +141,22 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin.Products
 		public string GetProductConfigurationFolder()
 		{
 			return string.Empty;
+		}
+
+		/// <summary>
+		/// The executable of the process, or null when it cannot be read (MainModule throws for
+		/// processes that cannot be accessed).
+		/// </summary>
+		private static string MainModuleFileName(Process process)
+		{
+			try
+			{
+				return process.MainModule.FileName;
+			}
+			catch (Exception)
+			{
+				return null;
+			}
 		}
 	}
 }
