@@ -29,7 +29,7 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin
 		/// </summary>
 		private IEnumerable<string> ExecutableCOMServer => new List<string>
 		{
-			Path.Combine(ProductPath, "Main\\Bin\\AutomationDesk.exe").ToLower()
+			Path.Combine(ProductPath, Constants.RelativeAutomationDeskExePath).ToLower()
 		};
 
 		internal DirectoryInfo InstallationSetRoot { get; private set; }
@@ -45,7 +45,7 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin
 			get
 			{
 				FileInfo fileInfo = new FileInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);
-				return fileInfo.Directory.Parent.Parent.FullName.ToString();
+				return fileInfo.Directory.Parent.Parent.FullName;
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin
 
 		IEnumerable<string> IActivate.FileAssociations => new List<string>();
 
-		bool IActivate.IsActive => IsAutomationServerActive(Constants.AutomationDeskProgID, Path.Combine(ProductPath, "Main\\Bin\\AutomationDesk.exe"));
+		bool IActivate.IsActive => IsAutomationServerActive(Constants.AutomationDeskProgID, Path.Combine(ProductPath, Constants.RelativeAutomationDeskExePath));
 
 		bool IActivate.StartMenuEntry => false;
 
@@ -168,11 +168,8 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin
 		{
 			bool result = false;
 
-			IEnvironmentAccess64 environmentAccess64 = null;
-			IEnvironmentAccess32 environmentAccess32 = null;
-
-			environmentAccess64 = GetService<IEnvironmentAccess64>();
-			environmentAccess32 = GetService<IEnvironmentAccess32>();
+			IEnvironmentAccess64 environmentAccess64 = GetService<IEnvironmentAccess64>();
+			IEnvironmentAccess32 environmentAccess32 = GetService<IEnvironmentAccess32>();
 
 			RegistryKey registryKey = null;
 			// The ProgID is read from the registry view that matches the product's bitness.
@@ -187,39 +184,38 @@ namespace torneTec.AutomationDesk.SessionManagerPlugin
 
 			if (registryKey != null)
 			{
-				RegistryKey registryKey2 = registryKey.OpenSubKey("CLSID");
-				if (registryKey2 != null)
+				RegistryKey clsidKey = registryKey.OpenSubKey("CLSID");
+				if (clsidKey != null)
 				{
 					// The default value of the CLSID subkey holds the class id; if it is missing,
 					// the lookup becomes "CLSID\" and matches nothing useful.
-					string text = registryKey2.GetValue(null) as string;
-					string name = "CLSID\\" + text;
+					string clsid = clsidKey.GetValue(null) as string;
+					string classKeyName = "CLSID\\" + clsid;
 
-					RegistryKey registryKey3 = null;
 					// The class key is tried in the 64-bit view first and then in the 32-bit view,
 					// so a registration in either view counts.
-					registryKey3 = environmentAccess64.OpenRegistryKey(RegistryHive.ClassesRoot, name);
-					if (registryKey3 == null)
+					RegistryKey classKey = environmentAccess64.OpenRegistryKey(RegistryHive.ClassesRoot, classKeyName);
+					if (classKey == null)
 					{
-						registryKey3 = environmentAccess32.OpenRegistryKey(RegistryHive.ClassesRoot, name);
+						classKey = environmentAccess32.OpenRegistryKey(RegistryHive.ClassesRoot, classKeyName);
 					}
 
-					if (registryKey3 != null)
+					if (classKey != null)
 					{
-						using (RegistryKey registryKey4 = registryKey3.OpenSubKey("LocalServer32"))
+						using (RegistryKey localServerKey = classKey.OpenSubKey("LocalServer32"))
 						{
 							// Registered paths are often quoted, e.g.
 							// "\"C:\P\Main\Bin\AutomationDesk.exe\"", so the quotes are trimmed
 							// before comparing.
-							if (registryKey4 != null && (registryKey4.GetValue(null) as string)?.Trim('"').ToLower() == myAutomationServerPath.ToLower())
+							if (localServerKey != null && (localServerKey.GetValue(null) as string)?.Trim('"').ToLower() == myAutomationServerPath.ToLower())
 							{
 								result = true;
 							}
 						}
-						registryKey3.Close();
-						registryKey3 = null;
+						classKey.Close();
+						classKey = null;
 					}
-					registryKey2.Close();
+					clsidKey.Close();
 				}
 				registryKey.Close();
 				registryKey = null;
