@@ -13,13 +13,11 @@ namespace torneTec.Help.SessionManagerPlugin.HelpInstaller
     /// </summary>
     public class HelpInstallerCaller
     {
-        // timestamp in seconds for synchronous execution of HelpInstaller
-        private const string T = "10";
         /// <summary>
         /// The argument string below writes "--" directly, so changing this alone has no effect.
         /// </summary>
         private const string ArgStart = "--";
-        private const string Seperator = "\"";
+        private const string Quote = Arguments.ValueEncloseCharacter;
 
         private readonly ILogger logger;
 
@@ -94,7 +92,7 @@ namespace torneTec.Help.SessionManagerPlugin.HelpInstaller
         {
             // Quotes are removed and trailing backslashes trimmed so the value cannot close its
             // quote early; e.g. C:\a\ becomes "C:\a".
-            return Seperator + value.Replace(Seperator, string.Empty).TrimEnd('\\') + Seperator;
+            return Quote + value.Replace(Quote, string.Empty).TrimEnd('\\') + Quote;
         }
 
         /// <summary>
@@ -108,14 +106,14 @@ namespace torneTec.Help.SessionManagerPlugin.HelpInstaller
             try
             {
                 // Base arguments
-                var arguments = $"--{Arguments.Quiet} --timeout {Seperator}{T}{Seperator} --action {action} --helpsetpath {Seperator}{helpFilepath}{Seperator} --overwritehelpset ";
+                var arguments = $"--{Arguments.Quiet} --timeout {Quote}{Constants.TimeoutFromPluginToHelpInstaller}{Quote} --action {action} --helpsetpath {Quote}{helpFilepath}{Quote} --overwritehelpset ";
 
                 // Plugin LogFile: dsh_p_hi_<guid>.log
                 string fname = Constants.FilenamePrefixPluginLogFile + Guid.NewGuid() + Constants.FileExtensionLog;
                 // A new GUID per call, so each installer run writes its own log in the shared log
                 // directory.
                 var logfile = Path.Combine(this.logDirectory, fname);
-                arguments += $"--{Arguments.LogFile} {Seperator}{logfile}{Seperator} ";
+                arguments += $"--{Arguments.LogFile} {Quote}{logfile}{Quote} ";
 
                 var helpFilepathExtension = Path.GetExtension(helpFilepath);
                 // Null only when the path is null; the exception is caught below and the method

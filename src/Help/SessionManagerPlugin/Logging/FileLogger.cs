@@ -31,8 +31,8 @@ namespace torneTec.Help.SessionManagerPlugin.Logging
         /// </summary>
         public bool Initialize()
         {
-            var processName = Process.GetCurrentProcess();
-            this.identifier = string.Format("{0} ({1})", processName.ProcessName, processName.Id);
+            var currentProcess = Process.GetCurrentProcess();
+            this.identifier = string.Format("{0} ({1})", currentProcess.ProcessName, currentProcess.Id);
 
             // Only the folder is prepared; the file itself is created by the first append in Log.
             if (!File.Exists(pathToLogFile))
@@ -124,10 +124,10 @@ namespace torneTec.Help.SessionManagerPlugin.Logging
                 // Frame 0 is this method and frame 1 is Log(string); frame 2 is its caller, or
                 // Log(Exception), whose caller is frame 3. Inlining can shift the frame.
                 var frame = trace.GetFrame(2).GetMethod().DeclaringType == typeof(FileLogger) ? 3 : 2;
-                var methodname = trace.GetFrame(frame).GetMethod().DeclaringType;
-                if (methodname != null)
+                var declaringType = trace.GetFrame(frame).GetMethod().DeclaringType;
+                if (declaringType != null)
                 {
-                    className = methodname.Name;
+                    className = declaringType.Name;
                 }
                 var methodName = trace.GetFrame(frame).GetMethod().Name;
                 enclosingType = className + "." + methodName + ": ";
