@@ -40,7 +40,7 @@ namespace torneTec.ConfigurationDeskRapidPro.SessionManagerPlugin
         /// Must be called before SupportInformationList is read. The stored provider is passed to
         /// the file and dependency wrappers, whose constructors call GetService on it.
         /// </summary>
-        public void Initialize(IInstallationSet a, IServiceProvider supportServices)
+        public void Initialize(IInstallationSet installationSet, IServiceProvider supportServices)
         {
             if (supportServices == null)
                 throw new ArgumentNullException("supportServices");
