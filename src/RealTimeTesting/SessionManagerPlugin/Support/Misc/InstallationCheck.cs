@@ -147,25 +147,25 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
                             RegistryKey parentRegKey = baseKey.OpenSubKey(regPath);
                             if (parentRegKey != null)
                             {
-                                foreach (XmlNode childNodes in xNode.ChildNodes)
+                                foreach (XmlNode childNode in xNode.ChildNodes)
                                 {
-                                    if (childNodes is XmlComment)
+                                    if (childNode is XmlComment)
                                     {
                                         continue;
                                     }
-                                    if (childNodes.Attributes["Name"] != null && childNodes.Attributes["CheckExist"] != null && childNodes.Attributes["CheckExist"].Value == "true")
+                                    if (childNode.Attributes["Name"] != null && childNode.Attributes["CheckExist"] != null && childNode.Attributes["CheckExist"].Value == "true")
                                     {
-                                        object regValue = parentRegKey.GetValue(childNodes.Attributes["Name"].Value.ToString());
+                                        object regValue = parentRegKey.GetValue(childNode.Attributes["Name"].Value.ToString());
                                         if (regValue != null)
                                         {
                                             string actualRegValue = regValue.ToString();
-                                            string expectedRegValue = childNodes.InnerXml.ToString();
+                                            string expectedRegValue = childNode.InnerXml.ToString();
                                             // RTT_INSTALLATION_PATH is a placeholder:
                                             // InstallationRoot expects the version root, any other
                                             // value expects its Main subfolder.
                                             if (expectedRegValue == "RTT_INSTALLATION_PATH")
                                             {
-                                                if ("InstallationRoot" == childNodes.Attributes["Name"].Value.ToString())
+                                                if ("InstallationRoot" == childNode.Attributes["Name"].Value.ToString())
                                                 {
                                                     expectedRegValue = this.versionRootDirectory;
                                                 }
@@ -177,15 +177,15 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
                                             }
                                             // Values are compared only when CheckValue is "true";
                                             // existence alone is checked otherwise.
-                                            if ((childNodes.Attributes["CheckValue"] != null && (childNodes.Attributes["CheckValue"].Value == "true")) && (actualRegValue != expectedRegValue))
+                                            if ((childNode.Attributes["CheckValue"] != null && (childNode.Attributes["CheckValue"].Value == "true")) && (actualRegValue != expectedRegValue))
                                             {
-                                                errors = string.Format("{0}\tRegistry value '{1}\\{2}\\{3}' is incorrect:\n\t\tactual value: {4}\n\t\tnominal value: {5}\n\n", errors, xNode.Attributes["BaseKey"].Value.ToString(), regPath, childNodes.Attributes["Name"].Value.ToString(), actualRegValue, expectedRegValue);
+                                                errors = string.Format("{0}\tRegistry value '{1}\\{2}\\{3}' is incorrect:\n\t\tactual value: {4}\n\t\tnominal value: {5}\n\n", errors, xNode.Attributes["BaseKey"].Value.ToString(), regPath, childNode.Attributes["Name"].Value.ToString(), actualRegValue, expectedRegValue);
                                                 correctRegistryEntries = false;
                                             }
                                         }
                                         else
                                         {
-                                            errors = string.Format("{0}\tRegistry value '{1}\\{2}\\{3}' not found.\n\n", errors, xNode.Attributes["BaseKey"].Value.ToString(), regPath, childNodes.Attributes["Name"].Value.ToString());
+                                            errors = string.Format("{0}\tRegistry value '{1}\\{2}\\{3}' not found.\n\n", errors, xNode.Attributes["BaseKey"].Value.ToString(), regPath, childNode.Attributes["Name"].Value.ToString());
                                             correctRegistryEntries = false;
                                         }
                                     }

@@ -273,7 +273,7 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
             string registryEntryInfo = string.Empty;
             // The base key carries over between groups, so a group without a recognised BaseKey
             // reuses the hive of the previous group, or hits a null reference on the first group.
-            RegistryKey baseRryKey = null;
+            RegistryKey baseRegistryKey = null;
             try
             {
                 // read the installation settings from the file xml file
@@ -302,23 +302,23 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
                         {
                             if (baseKeyGroupNode.Attributes["BaseKey"].Value.Equals("HKEY_CLASSES_ROOT"))
                             {
-                                baseRryKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, registryView);
+                                baseRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, registryView);
                             }
                             else if (baseKeyGroupNode.Attributes["BaseKey"].Value.Equals("HKEY_CURRENT_USER"))
                             {
-                                baseRryKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, registryView);
+                                baseRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, registryView);
                             }
                             else if (baseKeyGroupNode.Attributes["BaseKey"].Value.Equals("HKEY_LOCAL_MACHINE"))
                             {
-                                baseRryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView);
+                                baseRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView);
                             }
                             else if (baseKeyGroupNode.Attributes["BaseKey"].Value.Equals("HKEY_USERS"))
                             {
-                                baseRryKey = RegistryKey.OpenBaseKey(RegistryHive.Users, registryView);
+                                baseRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.Users, registryView);
                             }
                             else if (baseKeyGroupNode.Attributes["BaseKey"].Value.Equals("HKEY_CURRENT_CONFIG"))
                             {
-                                baseRryKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentConfig, registryView);
+                                baseRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentConfig, registryView);
                             }
                         }
 
@@ -327,7 +327,7 @@ namespace torneTec.RealTimeTesting.SessionManagerPlugin.Support.Misc
                         if (baseKeyGroupNode.Attributes["Name"] != null && baseKeyGroupNode.Attributes["CheckExist"] != null && baseKeyGroupNode.Attributes["CheckExist"].Value == "true")
                         {
                             string regSubKey = string.Format("{0}", baseKeyGroupNode.Attributes["Name"].Value.ToString());
-                            RegistryKey registrySubKey = baseRryKey.OpenSubKey(regSubKey);
+                            RegistryKey registrySubKey = baseRegistryKey.OpenSubKey(regSubKey);
 
                             if (registrySubKey != null)
                             {
