@@ -77,7 +77,7 @@ namespace torneTec.TargetLink.SessionManagerPlugin.Support
         private IProduct GetSupportProduct()
         {
             // Compared by exact string equality with the base product name; the first match wins.
-            return installationSet.Products.FirstOrDefault<IProduct>(product => (supportProductName == product.UniqueName));
+            return installationSet.Products.FirstOrDefault(product => supportProductName == product.UniqueName);
         }
     }
 }
